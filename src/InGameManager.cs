@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// The in-game screen, with its labels for the player's global ranks and best distances. It
+/// registers itself as Common.InGmaeManager.
+/// </summary>
+public class InGameManager : MonoBehaviour
+{
+	public UILabel stageRankLabel;
+	public UILabel infinityRankLabel;
+	public UILabel stageBestDistanceLabel;
+	public UILabel infinityBestDistanceLabel;
+
+	void Awake()
+	{
+		Common.InGmaeManager = this;
+	}
+}
