@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Bottom }
 
 	public class AdSize
 	{
@@ -47,7 +47,7 @@ namespace GoogleMobileAds.Api
 		public BannerView(string adUnitId, AdSize size, AdPosition position) : base(adUnitId) { this.size = size; this.position = position; }
 		protected override void OnLoaded() { Debug.Log("Banner " + size + " shown at " + position); }
 		public void Hide() { Debug.Log("Banner " + size + " hidden"); }
-		public void Destroy() { loaded = false; Debug.Log("Banner " + size + " destroyed"); }
+		public void Destroy() { Debug.Log("Banner " + size + " destroyed"); }
 	}
 
 	/// <summary>Closes right after it shows.</summary>

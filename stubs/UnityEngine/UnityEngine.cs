@@ -40,7 +40,6 @@ namespace UnityEngine
 		{
 			var component = (Component)Activator.CreateInstance(type, true);
 			component.gameObject = this;
-			component.name = name;
 			components.Add(component);
 			live.Add(component);
 			Player.Send(component, "Awake", null);
