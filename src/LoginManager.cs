@@ -93,15 +93,16 @@ public class LoginManager : MonoBehaviour {
         
         // When already disconnected or offline, EndLoginWork runs here and again in the else
         // branch below; the second run finds the listener cleared, so the message is sent only
-        // once.
+        // once. Offline while connected, this run clears the loading object, so none is shown for
+        // the disconnect that follows.
         if ( UM_GameServiceManager.Instance.ConnectionSate != UM_ConnectionState.CONNECTED ||
              Application.internetReachability == NetworkReachability.NotReachable ) {
             EndLoginWork ();
         }
 
         if ( UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED ) {
-            if ( loadingObject != null ) {
-                loadingObject.SetActive ( true );
+            if ( this.loadingObject != null ) {
+                this.loadingObject.SetActive ( true );
             }
             UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
             UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;

@@ -140,7 +140,11 @@ public class PlatformToolsManager : MonoBehaviour
 			using (AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject> ("currentActivity"))
 			using (AndroidJavaObject context = currentActivity.Call<AndroidJavaObject> ("getApplicationContext"))
 			using (AndroidJavaObject packageManager = context.Call<AndroidJavaObject> ("getPackageManager")) {
-				installerPackage = packageManager.Call<string> ("getInstallerPackageName","com.android.vending");
+				try{
+					installerPackage = packageManager.Call<string> ("getInstallerPackageName","com.android.vending");
+				}catch(Exception) {
+					// No store app is installed, so the page opens through OpenURL below.
+				}
 
 				if (string.IsNullOrEmpty (installerPackage)) {
 					Application.OpenURL ("http://play.google.com/store/apps/dev?id=YOUR_DEVELOPER_ID");
@@ -172,7 +176,7 @@ public class PlatformToolsManager : MonoBehaviour
 	public string GetGDPRCoumtryCode()
 	{
 		string gdprCounty = "none";
-		var tm = new AndroidJavaObject("android.telephony.TelephonyManager");
+		var tm = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
 		gdprCounty = tm.Call<string>("getNetworkCountryIso");
 		return gdprCounty;
 	}

@@ -166,8 +166,9 @@ public class SocialManager : MonoBehaviour
 					scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
 					Debug.Log ("=========================== Login Leaderboard scoreList : " + scoreList.Count.ToString ());
 					// Integer percentage of rank over listed scores, truncated. For example, rank
-					// 15 of 300 gives 5.
-					rank_percent = (int)(rank * 100 / scoreList.Count);
+					// 15 of 300 gives 5. The list is only the loaded page, so a rank past its end, or
+					// an empty page, gives 100.
+					rank_percent = (int)(rank * 100 / System.Math.Max (scoreList.Count, rank));
 					// The server score can only raise the local best, never lower it.
 					if (UserInfoManager.GetInstance ().bestPlayDistance < (int)score) {
 						UserInfoManager.GetInstance ().bestPlayDistance = (int)score;
@@ -190,7 +191,7 @@ public class SocialManager : MonoBehaviour
 					List<UM_Score> scoreList = new List<UM_Score> ();
 					scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
 					Debug.Log ("=========================== Login Leaderboard scoreList : " + scoreList.Count.ToString ());
-					rank_percent = (int)(rank * 100 / scoreList.Count);
+					rank_percent = (int)(rank * 100 / System.Math.Max (scoreList.Count, rank));
 					if (UserInfoManager.GetInstance ().infinityBestPlayDistance < (int)score) {
 						UserInfoManager.GetInstance ().infinityBestPlayDistance = (int)score;
 					}

@@ -45,7 +45,9 @@ public class LoginManagerTests
 		Game.SignIn();
 		inGame.stageRankLabel.gameObject.SetActive(true);
 		LoginManager.Instance.LogOut(loading, listener.gameObject, "OnLogOut");
+		Assert.True(loading.activeInHierarchy);
 		Game.Frames();
+		Assert.False(loading.activeInHierarchy);
 		Assert.Equal(UM_ConnectionState.DISCONNECTED, UM_GameServiceManager.Instance.ConnectionSate);
 		Assert.Equal(1, listener.calls);
 		Assert.False(inGame.stageRankLabel.gameObject.activeInHierarchy);
@@ -53,6 +55,14 @@ public class LoginManagerTests
 		LoginManager.Instance.LogOut(loading, listener.gameObject, "OnLogOut");
 		Game.Frames();
 		Assert.Equal(2, listener.calls);
+
+		Game.SignIn();
+		Application.internetReachability = NetworkReachability.NotReachable;
+		LoginManager.Instance.LogOut(loading, listener.gameObject, "OnLogOut");
+		Game.Frames();
+		Assert.False(loading.activeInHierarchy);
+		Assert.Equal(UM_ConnectionState.DISCONNECTED, UM_GameServiceManager.Instance.ConnectionSate);
+		Assert.Equal(3, listener.calls);
 	}
 
 	[Fact]

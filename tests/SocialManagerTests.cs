@@ -63,6 +63,13 @@ public class SocialManagerTests
 		Assert.Equal(2000, userInfo.bestPlayDistance);
 		Assert.Equal("Global rank 1 (top 50%)", inGame.infinityRankLabel.text);
 		Assert.Equal("BEST 300M", inGame.infinityBestDistanceLabel.text);
+
+		// The service's page of scores may stop before the player's rank, or be empty.
+		service.ScoresPageSize = 0;
+		SocialManager.Instance.UpdateLeaderBoard(GamePlayMode.Stage);
+		Game.Frames();
+		Assert.Equal("Global rank 2 (top 100%)", inGame.stageRankLabel.text);
+		Assert.Equal("Global rank 1 (top 100%)", inGame.infinityRankLabel.text);
 	}
 
 	[Fact]

@@ -73,6 +73,7 @@ namespace android.app
 		public Activity getApplicationContext() => this;
 		public android.content.pm.PackageManager getPackageManager() => new android.content.pm.PackageManager();
 		public string getPackageName() => AndroidDevice.packageName;
+		public object getSystemService(string name) => name == "phone" ? new android.telephony.TelephonyManager() : null;
 		public void startActivity(android.content.Intent intent)
 		{
 			Debug.Log("startActivity " + intent.action + " [" + string.Join(", ", intent.categories) + "] " + intent.data);
@@ -117,7 +118,8 @@ namespace android.content.pm
 		}
 
 		public string getInstallerPackageName(string packageName) =>
-			AndroidDevice.launchablePackages.TryGetValue(packageName, out string installer) ? installer : null;
+			AndroidDevice.launchablePackages.TryGetValue(packageName, out string installer) ? installer
+			: throw new AndroidJavaException("java.lang.IllegalArgumentException: Unknown package: " + packageName);
 	}
 }
 
@@ -143,8 +145,10 @@ namespace java.util
 
 namespace android.telephony
 {
+	/// <summary>Only the system hands it out (Context.getSystemService("phone")); it has no public constructor.</summary>
 	public class TelephonyManager
 	{
+		internal TelephonyManager() { }
 		public string getNetworkCountryIso() => AndroidDevice.networkCountryIso;
 	}
 }

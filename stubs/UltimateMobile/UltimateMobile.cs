@@ -45,14 +45,16 @@ public class UM_Leaderboard
 	public string IOSId;
 	public string AndroidId;
 
-	/// <summary>Every player's score, highest first, ranked from 1.</summary>
+	/// <summary>The loaded page of scores: the top ScoresPageSize, highest first, ranked from 1.</summary>
 	public List<UM_Score> GetScoresList(UM_TimeSpan timeSpan, UM_CollectionType collection) =>
-		UM_GameServiceManager.Instance.ScoresOf(id).OrderByDescending(s => s.Value)
-			.Select((s, i) => new UM_Score { PlayerId = s.Key, LongScore = s.Value, Rank = i + 1 }).ToList();
+		AllScores().Take(UM_GameServiceManager.Instance.ScoresPageSize).ToList();
 
 	/// <summary>Rank 0 when the current player has no score.</summary>
 	public UM_Score GetCurrentPlayerScore(UM_TimeSpan timeSpan, UM_CollectionType collection) =>
-		GetScoresList(timeSpan, collection).Find(s => s.PlayerId == UM_GameServiceManager.CurrentPlayer) ?? new UM_Score();
+		AllScores().FirstOrDefault(s => s.PlayerId == UM_GameServiceManager.CurrentPlayer) ?? new UM_Score();
+
+	private IEnumerable<UM_Score> AllScores() => UM_GameServiceManager.Instance.ScoresOf(id).OrderByDescending(s => s.Value)
+		.Select((s, i) => new UM_Score { PlayerId = s.Key, LongScore = s.Value, Rank = i + 1 });
 }
 
 public class UltimateMobileSettings
@@ -76,6 +78,8 @@ public class UM_GameServiceManager : MonoBehaviour
 	public static event Action<UM_LeaderboardResult> ActionScoreSubmitted;
 
 	public UM_ConnectionState ConnectionSate = UM_ConnectionState.UNDEFINED;
+	/// <summary>The stand-in's own: how many of the top scores a load brings.</summary>
+	public int ScoresPageSize = 25;
 	private readonly Dictionary<string, Dictionary<string, long>> scores = new Dictionary<string, Dictionary<string, long>>();
 	private readonly HashSet<string> unlockedAchievements = new HashSet<string>();
 	private readonly Dictionary<string, string> savedGames = new Dictionary<string, string>();
