@@ -5,5 +5,5 @@ public static class Common
 {
 	public static int stageStartCount = 0;
 	public static int nonStopStartCount = 0;
-	public static InGameManager InGmaeManager;
+	public static InGameManager InGameManager;
 }

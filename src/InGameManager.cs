@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The in-game screen, with its labels for the player's global ranks and best distances. It
-/// registers itself as Common.InGmaeManager.
+/// registers itself as Common.InGameManager.
 /// </summary>
 public class InGameManager : MonoBehaviour
 {
@@ -13,6 +13,6 @@ public class InGameManager : MonoBehaviour
 
 	void Awake()
 	{
-		Common.InGmaeManager = this;
+		Common.InGameManager = this;
 	}
 }

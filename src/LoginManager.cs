@@ -156,8 +156,8 @@ public class LoginManager : MonoBehaviour {
             UM_GameServiceManager.Instance.LoadLeaderboardsInfo ();
         }
         else {
-            Common.InGmaeManager.stageRankLabel.gameObject.SetActive    ( false );
-            Common.InGmaeManager.infinityRankLabel.gameObject.SetActive ( false );
+            Common.InGameManager.stageRankLabel.gameObject.SetActive    ( false );
+            Common.InGameManager.infinityRankLabel.gameObject.SetActive ( false );
         }
     }
 }

@@ -173,11 +173,11 @@ public class PlatformToolsManager : MonoBehaviour
 	/// <summary>
 	/// The initial "none" is always overwritten by whatever getNetworkCountryIso returns.
 	/// </summary>
-	public string GetGDPRCoumtryCode()
+	public string GetGDPRCountryCode()
 	{
-		string gdprCounty = "none";
+		string gdprCountry = "none";
 		var tm = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
-		gdprCounty = tm.Call<string>("getNetworkCountryIso");
-		return gdprCounty;
+		gdprCountry = tm.Call<string>("getNetworkCountryIso");
+		return gdprCountry;
 	}
 }

@@ -14,7 +14,7 @@ using DG.Tweening;
 public class SocialManager : MonoBehaviour 
 {
     private static SocialManager _instance;
-	public bool isAchievemnetSync = false;
+	public bool isAchievementSync = false;
 	private string LEADERBOARD_NAME_1 = string.Empty;
 	private string LEADERBOARD_NAME_2 = string.Empty;
 
@@ -71,11 +71,11 @@ public class SocialManager : MonoBehaviour
 		int leaderboard_cnt = 0;
 		foreach (LeaderboardData data in GameDataManager.GetInstance().leaderboardDatase)
 		{
-			UM_Leaderboard leaderboa = new UM_Leaderboard();
-			leaderboa.id = data.name;
-			leaderboa.IOSId = data.iosCode;
-			leaderboa.AndroidId = data.aosCode;
-			UltimateMobileSettings.Instance.AddLeaderboard(leaderboa);
+			UM_Leaderboard leaderboard = new UM_Leaderboard();
+			leaderboard.id = data.name;
+			leaderboard.IOSId = data.iosCode;
+			leaderboard.AndroidId = data.aosCode;
+			UltimateMobileSettings.Instance.AddLeaderboard(leaderboard);
 
 			// Only the first two leaderboard rows are remembered. The first is used for Stage and
 			// the second for NonStop, so the order of leaderboardDatase matters.
@@ -94,13 +94,13 @@ public class SocialManager : MonoBehaviour
         {
 			// Syncs once per session. Later successful loads leave the local isComplete flags
 			// untouched.
-			if (!isAchievemnetSync) {
+			if (!isAchievementSync) {
 				foreach (SocialAchievementData data in socialAchievementDatas.Values) {
 					// An achievement counts as complete only when its progress in steps is exactly
 					// 1.
 					data.isComplete = UM_GameServiceManager.Instance.GetAchievementProgressInSteps (data.achievementId) == 1 ? true : false;
 				}
-				isAchievemnetSync = true;
+				isAchievementSync = true;
 			}
         }
     }
@@ -152,7 +152,7 @@ public class SocialManager : MonoBehaviour
 			long rank = 0;
 			int rank_percent = 0;
 			if (UM_GameServiceManager.Instance.GetLeaderboard (LEADERBOARD_NAME_1) == null) {
-				Common.InGmaeManager.stageRankLabel.gameObject.SetActive (false);
+				Common.InGameManager.stageRankLabel.gameObject.SetActive (false);
 			} else {
 				UM_Leaderboard leaderboard = UM_GameServiceManager.Instance.GetLeaderboard (LEADERBOARD_NAME_1);
 				score = leaderboard.GetCurrentPlayerScore (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).LongScore;
@@ -160,7 +160,7 @@ public class SocialManager : MonoBehaviour
 				// A rank of zero or below means the player has no placed score, so the label is
 				// hidden.
 				if (rank <= 0) {
-					Common.InGmaeManager.stageRankLabel.gameObject.SetActive (false);
+					Common.InGameManager.stageRankLabel.gameObject.SetActive (false);
 				} else {
 					List<UM_Score> scoreList = new List<UM_Score> ();
 					scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
@@ -174,19 +174,19 @@ public class SocialManager : MonoBehaviour
 						UserInfoManager.GetInstance ().bestPlayDistance = (int)score;
 					}
 					Debug.Log ("=========================== Login Leaderboard Score : " + score.ToString () + ", " + rank.ToString () + ", " + rank_percent.ToString () + " %");
-					Common.InGmaeManager.stageRankLabel.gameObject.SetActive (true);
-					Common.InGmaeManager.stageRankLabel.text = string.Format (StringDatabase.GetString ("UI_LankingDesc"), rank.ToString ("#,##0"), rank_percent.ToString ("#,##0"));
-					Common.InGmaeManager.stageBestDistanceLabel.text = UserInfoManager.GetInstance ().bestPlayDistance.ToString ("BEST #,##0M");
+					Common.InGameManager.stageRankLabel.gameObject.SetActive (true);
+					Common.InGameManager.stageRankLabel.text = string.Format (StringDatabase.GetString ("UI_LankingDesc"), rank.ToString ("#,##0"), rank_percent.ToString ("#,##0"));
+					Common.InGameManager.stageBestDistanceLabel.text = UserInfoManager.GetInstance ().bestPlayDistance.ToString ("BEST #,##0M");
 				}
 			}
 			if (UM_GameServiceManager.Instance.GetLeaderboard (LEADERBOARD_NAME_2) == null) {
-				Common.InGmaeManager.infinityRankLabel.gameObject.SetActive (false);
+				Common.InGameManager.infinityRankLabel.gameObject.SetActive (false);
 			} else {
 				UM_Leaderboard leaderboard = UM_GameServiceManager.Instance.GetLeaderboard (LEADERBOARD_NAME_2);
 				score = leaderboard.GetCurrentPlayerScore (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).LongScore;
 				rank = leaderboard.GetCurrentPlayerScore (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL).Rank;
 				if (rank <= 0) {
-					Common.InGmaeManager.infinityRankLabel.gameObject.SetActive (false);
+					Common.InGameManager.infinityRankLabel.gameObject.SetActive (false);
 				} else {
 					List<UM_Score> scoreList = new List<UM_Score> ();
 					scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
@@ -196,15 +196,15 @@ public class SocialManager : MonoBehaviour
 						UserInfoManager.GetInstance ().infinityBestPlayDistance = (int)score;
 					}
 					Debug.Log ("=========================== Login Leaderboard Score : " + score.ToString () + ", " + rank.ToString () + ", " + rank_percent.ToString () + " %");
-					Common.InGmaeManager.infinityRankLabel.gameObject.SetActive (true);
-					Common.InGmaeManager.infinityRankLabel.text = string.Format (StringDatabase.GetString ("UI_LankingDesc"), rank.ToString ("#,##0"), rank_percent.ToString ("#,##0"));
-					Common.InGmaeManager.infinityBestDistanceLabel.text = UserInfoManager.GetInstance ().infinityBestPlayDistance.ToString ("BEST #,##0M");
+					Common.InGameManager.infinityRankLabel.gameObject.SetActive (true);
+					Common.InGameManager.infinityRankLabel.text = string.Format (StringDatabase.GetString ("UI_LankingDesc"), rank.ToString ("#,##0"), rank_percent.ToString ("#,##0"));
+					Common.InGameManager.infinityBestDistanceLabel.text = UserInfoManager.GetInstance ().infinityBestPlayDistance.ToString ("BEST #,##0M");
 				}
 			}
 		} else {
 			// A failed load hides both rank labels.
-			Common.InGmaeManager.stageRankLabel.gameObject.SetActive (false);
-			Common.InGmaeManager.infinityRankLabel.gameObject.SetActive (false);
+			Common.InGameManager.stageRankLabel.gameObject.SetActive (false);
+			Common.InGameManager.infinityRankLabel.gameObject.SetActive (false);
 		}
 	}
 

@@ -60,10 +60,10 @@ public class PlatformToolsManagerTests
 	}
 
 	[Fact]
-	public void GetGDPRCoumtryCode()
+	public void GetGDPRCountryCode()
 	{
 		AndroidDevice.networkCountryIso = "de";
-		Assert.Equal("de", tools.GetGDPRCoumtryCode());
+		Assert.Equal("de", tools.GetGDPRCountryCode());
 	}
 
 	[Fact]
