@@ -123,7 +123,7 @@ public class AdMobMediationTest : MonoBehaviour
 		// Waits half a second before hiding the loading panel and writing the status.
 		yield return new WaitForSeconds(0.5f);
 		this.loadingTopPanel.SetActive(false);
-		if (this.isRewardAdsSuccess == true) {
+		if (this.isRewardAdsSuccess) {
 			m_Status.text = "Show Vidio Success Vidio Reward : " + rewardVideoPrice.ToString();
 		} else {
 			m_Status.text = "Show Vidio Fail Vidio Reward : " + rewardVideoPrice.ToString();			

@@ -107,10 +107,7 @@ public class PlatformToolsManager : MonoBehaviour
 	/// </summary>
 	public string GetDeviceUUID()
 	{
-		string uuid = string.Empty;
-
-		uuid = System.Guid.NewGuid().ToString().ToUpper();
-		return uuid;
+		return System.Guid.NewGuid().ToString().ToUpper();
 	}
 
 	/// <summary>
@@ -166,18 +163,12 @@ public class PlatformToolsManager : MonoBehaviour
 
     public static string GetDeviceModelName() 
     {
-		string mode = string.Empty;
-		return mode;
+		return string.Empty;
     }
 
-	/// <summary>
-	/// The initial "none" is always overwritten by whatever getNetworkCountryIso returns.
-	/// </summary>
 	public string GetGDPRCountryCode()
 	{
-		string gdprCountry = "none";
 		var tm = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
-		gdprCountry = tm.Call<string>("getNetworkCountryIso");
-		return gdprCountry;
+		return tm.Call<string>("getNetworkCountryIso");
 	}
 }

@@ -98,7 +98,7 @@ public class SocialManager : MonoBehaviour
 				foreach (SocialAchievementData data in socialAchievementDatas.Values) {
 					// An achievement counts as complete only when its progress in steps is exactly
 					// 1.
-					data.isComplete = UM_GameServiceManager.Instance.GetAchievementProgressInSteps (data.achievementId) == 1 ? true : false;
+					data.isComplete = UM_GameServiceManager.Instance.GetAchievementProgressInSteps (data.achievementId) == 1;
 				}
 				isAchievementSync = true;
 			}
@@ -162,8 +162,7 @@ public class SocialManager : MonoBehaviour
 				if (rank <= 0) {
 					Common.InGameManager.stageRankLabel.gameObject.SetActive (false);
 				} else {
-					List<UM_Score> scoreList = new List<UM_Score> ();
-					scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
+					List<UM_Score> scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
 					Debug.Log ("=========================== Login Leaderboard scoreList : " + scoreList.Count.ToString ());
 					// Integer percentage of rank over listed scores, truncated. For example, rank
 					// 15 of 300 gives 5. The list is only the loaded page, so a rank past its end, or
@@ -188,8 +187,7 @@ public class SocialManager : MonoBehaviour
 				if (rank <= 0) {
 					Common.InGameManager.infinityRankLabel.gameObject.SetActive (false);
 				} else {
-					List<UM_Score> scoreList = new List<UM_Score> ();
-					scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
+					List<UM_Score> scoreList = leaderboard.GetScoresList (UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
 					Debug.Log ("=========================== Login Leaderboard scoreList : " + scoreList.Count.ToString ());
 					rank_percent = (int)(rank * 100 / System.Math.Max (scoreList.Count, rank));
 					if (UserInfoManager.GetInstance ().infinityBestPlayDistance < (int)score) {
